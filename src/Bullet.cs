@@ -1,0 +1,122 @@
+using UnityEngine;
+using System.Collections;
+
+
+/// <summary>
+/// Pooled projectile: it deactivates itself on any non-bullet hit or ten seconds after GO, so one
+/// instance can be fired again.
+/// </summary>
+public class Bullet : MonoBehaviour {
+
+	[SerializeField]
+	float bulletVelocity = 50f;
+
+	public Transform shotPositioning;
+	public Rigidbody rb;
+	public GameObject blood;
+	public GameObject dust;
+
+	[SerializeField]
+	bool isExplosive;
+	[SerializeField]
+	bool canKillPlayer;
+
+	MeshRenderer mesh;
+	
+	public LayerMask hitLayer;
+	public LayerMask hitLayers;
+	Collider[] hitCollider;
+	[SerializeField] float explosionRadius = 5f;
+
+	public AudioSource impact;
+
+	public float spread = 20f;
+
+	SphereCollider col;
+
+	bool hitPlayer;
+	
+	
+
+
+
+	void Start () {
+		mesh = gameObject.GetComponent<MeshRenderer> ();
+		StartCoroutine (Waiting());
+		col = GetComponent<SphereCollider>();
+	}
+	/// <summary>
+	/// Fires the bullet; shotPositioning and rb must be assigned, and the random term adds up to
+	/// spread units of force in any direction.
+	/// </summary>
+	public void GO(){
+		rb.AddForce (shotPositioning.forward * bulletVelocity +Random.insideUnitSphere * spread); 
+		StartCoroutine (EndBullet());
+	}
+  
+
+	/// <summary>
+	/// The mesh shows one hundredth of a second after Start, which keeps it from appearing at a
+	/// stale spot on the first frame.
+	/// </summary>
+	IEnumerator Waiting(){
+		yield return new WaitForSeconds (0.01f);
+		mesh.enabled = true;
+	}
+	IEnumerator EndBullet(){
+		yield return new WaitForSeconds (10f);
+		gameObject.SetActive (false);
+	}
+	/// <summary>
+	/// Bullet-on-bullet contacts are ignored entirely, so two bullets never consume each other.
+	/// </summary>
+	void OnCollisionEnter(Collision collision){
+		if (!collision.collider.CompareTag("Bullet")) 
+		{
+			if(!isExplosive){
+				AI aii = collision.collider.GetComponent<AI>();
+				if(aii != null){
+					// Only bullets that cannot kill the player add to the kill count, so enemy
+					// fire never credits the player.
+					if(!canKillPlayer){
+						PlayerPrefs.SetInt ("Kills", PlayerPrefs.GetInt("Kills") + 1);
+					}
+					Instantiate(blood, transform.position, Quaternion.identity);
+					aii.TakeDamage();
+				}else{
+					Instantiate(dust, transform.position, Quaternion.identity);
+				}
+			}else{
+				// Explosions hit everything within explosionRadius on either layer mask, not just
+				// the collider struck.
+				hitCollider = Physics.OverlapSphere(transform.position, explosionRadius, hitLayer | hitLayers);
+
+				if(hitCollider.Length > 0){
+					foreach(var air in hitCollider){
+						print(air.name);
+						AI aii = air.GetComponent<AI>();
+						PlayerTakeDamage ptd = air.GetComponent<PlayerTakeDamage>();
+						if(aii != null){
+							if(!canKillPlayer){
+								PlayerPrefs.SetInt ("Kills", PlayerPrefs.GetInt("Kills") + 1);
+							}
+							aii.TakeDamage();
+						}else if(ptd != null && !hitPlayer){
+							hitPlayer = true;
+							ptd.PlayerHit();
+						}
+
+					}
+				}
+				impact.Play();
+				Instantiate(dust, transform.position, Quaternion.identity);
+			}
+			// Collider and mesh are switched off before deactivation so a reused bullet starts
+			// hidden until Waiting re-enables the mesh.
+			col.enabled = false;
+			mesh.enabled = false;
+			gameObject.SetActive(false);
+		}
+	}
+
+}

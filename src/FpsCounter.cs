@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Component with no behaviour.
+/// </summary>
+public class FpsCounter : MonoBehaviour
+{
+}
