@@ -73,9 +73,11 @@ public class Options : MonoBehaviour
         // A scene without a Terrain leaves ter null, and this line then throws.
         ter.detailObjectDensity = PlayerPrefs.GetFloat("Grass");
         grassSlider.value = PlayerPrefs.GetFloat("Grass");
+        drawSlider.value = PlayerPrefs.GetFloat("Draw");
     }
     public void SetDraw(float draw)
     {
+        PlayerPrefs.SetFloat("Draw", draw);
     }
     public void SetGrass(float dense)
     {
