@@ -299,6 +299,5 @@ public class Weapon : MonoBehaviour
         shots.Play();
         yield return new WaitForSeconds(reloadTime - hammerDelay);
         isReload = false;
-        bulletsInClip = magazineSize;
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, double due)> invokes = new List<(MonoBehaviour, string, double)>();
-        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly HashSet<string> wasHeld = new HashSet<string>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static string pendingScene;
@@ -36,7 +35,7 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
-            touching.Clear();
+            Physics.Reset();
             loading = true;
             try { scenes[name](); }
             finally { loading = false; }
@@ -73,7 +72,7 @@ namespace UnityEngine
                     float dt = Time.deltaTime;
                     Time.deltaTime = Time.fixedDeltaTime;
                     Broadcast("FixedUpdate");
-                    Physics.Step(Time.fixedDeltaTime, touching);
+                    Physics.Step(Time.fixedDeltaTime);
                     foreach (var agent in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<NavMeshAgent>()).ToList())
                         agent.Step(Time.fixedDeltaTime);
                     Time.deltaTime = dt;

@@ -157,8 +157,15 @@ namespace UnityEngine
             return t0 <= t1 && t1 >= 0 ? Math.Max(t0, 0) : none;
         }
 
-        /// <summary>One step: bodies move and collide, then new trigger overlaps are told to both sides.</summary>
-        internal static void Step(float dt, HashSet<(Collider, Collider)> touching)
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<Collider> joined = new HashSet<Collider>();
+        internal static void Reset() { touching.Clear(); joined.Clear(); }
+
+        /// <summary>
+        /// One step: bodies move and collide, then new trigger overlaps are told to both sides. A collider takes part
+        /// in triggers from the step after the one in which it first appears, as its scripts have started by then.
+        /// </summary>
+        internal static void Step(float dt)
         {
             var all = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
             foreach (var rb in Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.isKinematic).ToList())
@@ -193,7 +200,7 @@ namespace UnityEngine
                 Host.SendAll(rb.go, "OnCollisionEnter", new Collision { collider = met });
                 Host.SendAll(met.go, "OnCollisionEnter", new Collision { collider = mineHit });
             }
-            var live = all.Where(c => c.Live).ToList();
+            var live = all.Where(c => c.Live && !joined.Add(c)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var trigger in live.Where(c => c.isTrigger))
                 foreach (var other in live)
