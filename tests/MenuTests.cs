@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.UI;
 using Xunit;
 
@@ -20,6 +21,11 @@ public abstract class GameTest
     }
 
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    protected static ToggleCursor Game => Object.FindObjectOfType<ToggleCursor>();
+    protected static GameObject Player => Game.alivePlayer;
+
+    /// <summary>From the menu, with a small army, into the battle; returns the screen after its first frames.</summary>
+    protected static string Battle(string menu = "") => Program.Line(menu + " BotsField=4 Menu.InputFields() Menu.Battle() 3");
     protected static string Log(Action act)
     {
         TextWriter old = Console.Error;

@@ -52,7 +52,7 @@ namespace UnityEngine
 
         public static void Hold(string name) => Input.held.Add(name);
         public static void SetAxis(string name, float value) => Input.axes[name] = value;
-        public static void ReleaseAll() { Input.held.Clear(); Input.axes.Clear(); }
+        public static void ReleaseAll() { Input.held.Clear(); Input.axes.Clear(); wasHeld.Clear(); }
 
         /// <summary>Each frame: time, pending Starts, FixedUpdate and the physics step per 0.02 s of scaled time, Update, then due coroutines and Invokes, then a requested scene load.</summary>
         public static void RunFrames(int count)

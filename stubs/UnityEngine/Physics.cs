@@ -154,7 +154,7 @@ namespace UnityEngine
                 t0 = Math.Max(t0, Math.Min(ta, tb));
                 t1 = Math.Min(t1, Math.Max(ta, tb));
             }
-            return t0 <= t1 && t1 >= 0 ? Math.Max(t0, 0) : none;
+            return t0 <= t1 && t0 >= -1e-3f ? Math.Max(t0, 0) : none;
         }
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
