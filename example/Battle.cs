@@ -1,7 +1,7 @@
 // Builds the battle scene, the same layout for each map: the blue (Colonist, Team2, layer 13) side to the south
 // and the red (British, Team1, layer 12) side to the north, three flags between them. Each side has a player
-// spawn with an ammo cache ahead, a cannon to the right and a horse to the left; a barricade crosses the blue
-// side's way north, a formation trigger the red side's way south.
+// spawn facing north with an ammo cache to the left, a cannon to the right and a horse behind; a barricade
+// crosses the blue side's way north, a formation trigger the red side's way south.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -131,12 +131,12 @@ public static partial class Scenes
         // What the player meets near each spawn.
         foreach (var (team, z) in new[] { (Red, 75f), (Blue, -75f) })
         {
-            GameObject cache = Make(team == Red ? "RedAmmoCache" : "BlueAmmoCache", null, new Vector3(0, 1, z + 5));
+            GameObject cache = Make(team == Red ? "RedAmmoCache" : "BlueAmmoCache", null, new Vector3(-6, 1, z));
             cache.layer = team;
             Box(cache, new Vector3(1, 2, 1));
             Add<AmmoCache>(cache, ("aud", Sound(cache)));
             Cannon(team, new Vector3(6, 0, z), Shot("CannonBall", blood, dust, true, 0.5f, true));
-            GameObject horse = Make(team == Red ? "RedHorse" : "BlueHorse", null, new Vector3(-3, 0.6f, z));
+            GameObject horse = Make(team == Red ? "RedHorse" : "BlueHorse", null, new Vector3(0, 0.6f, z - 4));
             horse.layer = RideLayer;
             Box(horse, new Vector3(1, 1.2f, 2));
             horse.AddComponent<HorseWalk>();

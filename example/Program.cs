@@ -51,8 +51,11 @@ public static class Program
             else if (eq > 0) Set(token.Substring(0, eq).Replace('_', ' '), token.Substring(eq + 1));
             else Host.Hold(token);
         }
+        GameObject first = Host.Objects.FirstOrDefault();
         Host.RunFrames(frames);
         Host.ReleaseAll();
+        // A scene loaded at the end of the line's last frame shows after its own first frame.
+        if (Host.Objects.FirstOrDefault() != first) Host.RunFrames(1);
         return Shown();
     }
 

@@ -61,7 +61,7 @@ namespace UnityEngine
             {
                 frame++;
                 Time.deltaTime = 0.02f * Time.timeScale;
-                now += Time.deltaTime;
+                now += 0.02 * Time.timeScale;
                 Time.time = (float)now;
                 Input.down.Clear();
                 Input.down.UnionWith(Input.held.Except(wasHeld));
