@@ -157,7 +157,7 @@ public static partial class Scenes
         GameObject cover = Make("Cover", null, new Vector3(-20, 1, -30));
         Sphere(cover, 6, true);
         Add<CoverPosition>(cover, ("myTeam", "Team2"), ("otherTeam", "Team1"),
-            ("standPositions", new[] { Make("Stand1", cover, new Vector3(-1, 0, 1)).transform, Make("Stand2", cover, new Vector3(1, 0, 1)).transform }));
+            ("standPositions", new[] { Make("CoverStand1", cover, new Vector3(-1, 0, 1)).transform, Make("CoverStand2", cover, new Vector3(1, 0, 1)).transform }));
     }
 
     static GameObject Indicator(string name, GameObject parent) => Picture(name, parent).gameObject;
@@ -280,11 +280,11 @@ public static partial class Scenes
         Prefab(leader);
 
         GameObject flag = flags[red ? 2 : 0];
-        GameObject main = Make(side + "SpawnPoint", null, new Vector3(0, 1, z));
+        GameObject main = Make(side + "SpawnPoint", null, new Vector3(-30, 1, z * 1.1f));
         Add<SpawnPoint>(main, ("flag", flag), ("otherTeam", red ? "Blue" : "Red"));
         GameObject byFlag = Make(side + "FlagSpawn", null, flag.transform.position + new Vector3(0, 1, z / 16));
         Add<SpawnPoint>(byFlag, ("flag", flag), ("otherTeam", red ? "Blue" : "Red"), ("isFlagSpawn", true));
-        GameObject regroup = Make(side + "Regroup", null, new Vector3(0, 1, z * 1.1f));
+        GameObject regroup = Make(side + "Regroup", null, new Vector3(-30, 1, z * 1.2f));
 
         string prefix = red ? "team1" : "team2";
         var fields = new List<(string, object)>

@@ -8,25 +8,30 @@ public class FightTests : GameTest
 {
     static AIcount Count => Object.FindObjectOfType<AIcount>();
 
-    /// <summary>Stops a red soldier of the army at a spot, so the player can meet it there.</summary>
-    static AI Enemy(int index, Vector3 at)
+    /// <summary>Stops a red soldier of the army at a spot ahead of the player, so the player meets it there.</summary>
+    static AI Enemy(int index, Vector3 ahead)
     {
         AI ai = Count.team1List[index];
         ai.GetComponent<NavMeshAgent>().enabled = false;
-        ai.transform.position = at;
+        ai.transform.position = Player.transform.position + ahead;
         return ai;
     }
 
     static Weapon Held => Object.FindObjectOfType<Weapon>();
 
-    /// <summary>Into the battle, and on until the red army has spawned.</summary>
-    static void Armies(string menu = "") { Battle(menu); Program.Line("100"); }
+    /// <summary>Into the battle, on until the red army has spawned, then away from the fighting.</summary>
+    static void Armies(string menu = "")
+    {
+        Battle(menu);
+        Program.Line("100");
+        Player.transform.position = new Vector3(300, 1, -75);
+    }
 
     [Fact]
     public void ShotSpendsARoundKicksTheViewAndKillsTheSoldierItHits()
     {
         Armies();
-        AI enemy = Enemy(0, new Vector3(0, 1, -60));
+        AI enemy = Enemy(0, new Vector3(0, 0, 15));
         string screen = Program.Line("Shoot 3");
         Assert.Contains("ClipAmmo: 0", screen);
         Assert.True(Object.FindObjectOfType<MouseLook>().mouseLook.y > 0);
@@ -49,7 +54,7 @@ public class FightTests : GameTest
     {
         PlayerPrefs.SetInt("PrimaryWeapon", 2);
         Armies();
-        AI near = Enemy(0, new Vector3(0, 1, -55)), beside = Enemy(1, new Vector3(3, 1, -55)), far = Enemy(2, new Vector3(12, 1, -55));
+        AI near = Enemy(0, new Vector3(0, 0, 20)), beside = Enemy(1, new Vector3(3, 0, 20)), far = Enemy(2, new Vector3(12, 0, 20));
         Program.Line("Shoot 3");
         Assert.Equal(2, PlayerPrefs.GetInt("Kills"));
         Assert.Equal("Dead", near.tag);
@@ -97,13 +102,13 @@ public class FightTests : GameTest
     public void BayonetKillsWithinReachAfterTheSwingThenCoolsDown()
     {
         Armies();
-        AI enemy = Enemy(0, new Vector3(0, 1, -72));
+        AI enemy = Enemy(0, new Vector3(0, 0, 3));
         Program.Line("X 20");
         Assert.Equal("Team1", enemy.tag);
         Program.Line("10");
         Assert.Equal(1, PlayerPrefs.GetInt("MeleeKills"));
         Assert.Equal("Dead", enemy.tag);
-        AI next = Enemy(1, new Vector3(0, 1, -72));
+        AI next = Enemy(1, new Vector3(0, 0, 3));
         Program.Line("X 30");
         Assert.Equal("Team1", next.tag);
         Program.Line("100");
@@ -258,7 +263,7 @@ public class FightTests : GameTest
         Program.Line("B 2");
         var marker = Object.FindObjectOfType<CanPlaceObject>();
         Assert.True(marker.canPlace);
-        Enemy(0, new Vector3(0, 1, -72));
+        Enemy(0, new Vector3(0, 0, 3));
         Program.Line("B 30");
         Assert.True(marker.canPlace);
         Program.Line("B 30");

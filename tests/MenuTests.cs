@@ -25,7 +25,7 @@ public abstract class GameTest
     protected static GameObject Player => Game.alivePlayer;
 
     /// <summary>From the menu, with a small army, into the battle; returns the screen after its first frames.</summary>
-    protected static string Battle(string menu = "") => Program.Line(menu + " BotsField=4 Menu.InputFields() Menu.Battle() 3");
+    protected static string Battle(string menu = "") => Program.Line("BotsField=4 Menu.InputFields() " + menu + " Menu.Battle() 3");
     protected static string Log(Action act)
     {
         TextWriter old = Console.Error;
