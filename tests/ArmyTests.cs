@@ -1,22 +1,12 @@
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class ArmyTests : GameTest
 {
-    static AIcount Count => Object.FindObjectOfType<AIcount>();
-
-    static AI Put(AI ai, Vector3 at, bool still = true)
-    {
-        ai.GetComponent<NavMeshAgent>().enabled = !still;
-        ai.transform.position = at;
-        return ai;
-    }
-
     static void Armies(string menu = "") { Battle("BotsField=10 Menu.InputFields() " + menu); Program.Line("100"); }
 
     static T Field<T>(object target, string name) =>

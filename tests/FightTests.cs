@@ -1,21 +1,12 @@
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class FightTests : GameTest
 {
-    static AIcount Count => Object.FindObjectOfType<AIcount>();
-
     /// <summary>Stops a red soldier of the army at a spot ahead of the player, so the player meets it there.</summary>
-    static AI Enemy(int index, Vector3 ahead)
-    {
-        AI ai = Count.team1List[index];
-        ai.GetComponent<NavMeshAgent>().enabled = false;
-        ai.transform.position = Player.transform.position + ahead;
-        return ai;
-    }
+    static AI Enemy(int index, Vector3 ahead) => Put(Count.team1List[index], Player.transform.position + ahead);
 
     static Weapon Held => Object.FindObjectOfType<Weapon>();
 
@@ -218,9 +209,7 @@ public class FightTests : GameTest
         Assert.NotNull(GameObject.Find("Spectator"));
         Assert.Equal(Camera.main, Find<Camera>("SpectatorView"));
 
-        AI friend = Object.FindObjectOfType<AIcount>().team2List[0];
-        friend.GetComponent<NavMeshAgent>().enabled = false;
-        friend.transform.position = new Vector3(0, 1, -50);
+        AI friend = Put(Count.team2List[0], new Vector3(0, 1, -50));
         GameObject.Find("Spectator").transform.position = new Vector3(0, 1.5f, -60);
         Assert.Contains("InteractText: [F] To Deploy Here", Program.Line("Game.Spectate() 30"));
         Program.Line("Interact");
@@ -292,9 +281,7 @@ public class FightTests : GameTest
     public void BarricadeLiftsTheSoldierOverIt()
     {
         Armies();
-        AI soldier = Count.team2List[0];
-        soldier.GetComponent<NavMeshAgent>().enabled = false;
-        soldier.transform.position = new Vector3(0, 1, -40.6f);
+        AI soldier = Put(Count.team2List[0], new Vector3(0, 1, -40.6f));
         soldier.transform.rotation = Quaternion.identity;
         Transform body = soldier.transform.GetComponentInChildren<SetHeight>().characterPosition;
         Program.Line("60");

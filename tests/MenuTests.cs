@@ -23,6 +23,15 @@ public abstract class GameTest
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     protected static ToggleCursor Game => Object.FindObjectOfType<ToggleCursor>();
     protected static GameObject Player => Game.alivePlayer;
+    protected static AIcount Count => Object.FindObjectOfType<AIcount>();
+
+    /// <summary>Moves a soldier to a spot, where it stays unless it may walk.</summary>
+    protected static AI Put(AI ai, Vector3 at, bool still = true)
+    {
+        ai.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = !still;
+        ai.transform.position = at;
+        return ai;
+    }
 
     /// <summary>From the menu, with a small army, into the battle; returns the screen after its first frames.</summary>
     protected static string Battle(string menu = "") => Program.Line("BotsField=4 Menu.InputFields() " + menu + " Menu.Battle() 3");
