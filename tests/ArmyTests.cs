@@ -150,7 +150,7 @@ public class ArmyTests : GameTest
         AI victim = Count.team2List.First(a => !a.inGroup);
         Put(rider, new Vector3(-100, 1, 100));
         Program.Line("60");
-        Put(victim, new Vector3(-100, 1, 101.5f));
+        Put(victim, rider.transform.position + rider.transform.forward * 1.5f);
         Program.Line("3");
         Assert.Equal("Dead", victim.tag);
     }

@@ -12,6 +12,9 @@ public abstract class GameTest
 {
     protected readonly string start;
 
+    // The tests keep their settings apart from the example's file.
+    static GameTest() => PlayerPrefs.file = "TestPrefs.txt";
+
     protected GameTest()
     {
         PlayerPrefs.DeleteAll();

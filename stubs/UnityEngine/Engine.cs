@@ -1,6 +1,9 @@
-// Stands in for Unity's engine: time, input, settings, and the components that only keep what they are given.
+// Stands in for Unity's engine: time, input, settings kept in a file, and the components that only keep what they are given.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -30,14 +33,34 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in memory; a missing key reads 0.</summary>
+    /// <summary>Kept in a file in the working folder: read at the first use, written as values are set.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-        public static int GetInt(string key) => values.TryGetValue(key, out object v) && v is int i ? i : 0;
-        public static void SetInt(string key, int value) => values[key] = value;
-        public static float GetFloat(string key) => values.TryGetValue(key, out object v) && v is float f ? f : 0;
-        public static void SetFloat(string key, float value) => values[key] = value;
-        public static void DeleteAll() => values.Clear();
+        public static string file = "PlayerPrefs.txt";
+        static Dictionary<string, object> values;
+        static Dictionary<string, object> Values => values ??= Load();
+        public static int GetInt(string key) => Values.TryGetValue(key, out object v) && v is int i ? i : 0;
+        public static void SetInt(string key, int value) => Save(key, value);
+        public static float GetFloat(string key) => Values.TryGetValue(key, out object v) && v is float f ? f : 0;
+        public static void SetFloat(string key, float value) => Save(key, value);
+        public static void DeleteAll() => Save(null, null);
+
+        // One line a value: key, its type (int or float) and the value, separated by tabs.
+        static Dictionary<string, object> Load()
+        {
+            var read = new Dictionary<string, object>();
+            if (!File.Exists(file)) return read;
+            foreach (string[] kv in File.ReadLines(file).Select(line => line.Split('\t')).Where(kv => kv.Length == 3))
+                read[kv[0]] = kv[1] == "int" ? (object)int.Parse(kv[2], CultureInfo.InvariantCulture) : float.Parse(kv[2], CultureInfo.InvariantCulture);
+            return read;
+        }
+
+        static void Save(string key, object value)
+        {
+            if (key == null) Values.Clear();
+            else Values[key] = value;
+            File.WriteAllLines(file, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "int" : "float") + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
+        }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -183,7 +206,7 @@ namespace UnityEngine.AI
     public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance }
     public class NavMeshObstacle : Behaviour { }
 
-    /// <summary>While enabled, walks straight toward its destination at its speed and stops at stoppingDistance.</summary>
+    /// <summary>While enabled, walks straight toward its destination at its speed, facing the way it walks, and stops at stoppingDistance.</summary>
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f, stoppingDistance, acceleration = 8;
@@ -203,6 +226,7 @@ namespace UnityEngine.AI
             if (step <= 0) return;
             velocity = gap / dist * (step / dt);
             transform.position = pos + velocity * dt;
+            transform.rotation = Quaternion.LookRotation(velocity);
         }
     }
 }
