@@ -32,18 +32,19 @@ namespace UnityEngine
         public static float GetAxisRaw(string name) => GetAxis(name);
     }
 
-    /// <summary>Kept in memory; a missing key reads 0.</summary>
-    /// <summary>Kept in a file in the working folder: read at the first use, written as values are set.</summary>
+    /// <summary>Kept in a file in the working folder: read at the first use, written as values are set; a missing key reads 0.</summary>
     public static class PlayerPrefs
     {
         public static string file = "PlayerPrefs.txt";
         static Dictionary<string, object> values;
         static Dictionary<string, object> Values => values ??= Load();
         public static int GetInt(string key) => Values.TryGetValue(key, out object v) && v is int i ? i : 0;
-        public static void SetInt(string key, int value) => Save(key, value);
+        public static void SetInt(string key, int value) => Set(key, value);
         public static float GetFloat(string key) => Values.TryGetValue(key, out object v) && v is float f ? f : 0;
-        public static void SetFloat(string key, float value) => Save(key, value);
-        public static void DeleteAll() => Save(null, null);
+        public static void SetFloat(string key, float value) => Set(key, value);
+        public static void DeleteAll() { values = new Dictionary<string, object>(); Save(); }
+
+        static void Set(string key, object value) { Values[key] = value; Save(); }
 
         // One line a value: key, its type (int or float) and the value, separated by tabs.
         static Dictionary<string, object> Load()
@@ -55,12 +56,8 @@ namespace UnityEngine
             return read;
         }
 
-        static void Save(string key, object value)
-        {
-            if (key == null) Values.Clear();
-            else Values[key] = value;
+        static void Save() =>
             File.WriteAllLines(file, values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "int" : "float") + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
-        }
     }
 
     public enum CursorLockMode { None, Locked, Confined }

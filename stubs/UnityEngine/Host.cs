@@ -105,8 +105,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Enabled behaviours on active objects; callers copy it before any message runs.</summary>
         static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()).Where(b => b.enabled);
+            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled);
 
         static void Broadcast(string message)
         {
