@@ -343,7 +343,7 @@ public bool isHorse;
             {
                 agent.obstacleAvoidanceType = ObstacleAvoidanceType.NoObstacleAvoidance;
             }
-            else
+            else if (inGroup)
             {
                 agent.obstacleAvoidanceType = ObstacleAvoidanceType.LowQualityObstacleAvoidance;
             }
@@ -356,10 +356,11 @@ public bool isHorse;
                 looseFollow = true;
             }
             // Something outside this class may tag the soldier "Dead". It is then killed properly
-            // on its next scan.
+            // on its next scan, which ends there.
             if (gameObject.CompareTag("Dead"))
             {
                 TakeDamage();
+                return;
             }
             // targetDistance holds the band of the current target: 1 is within 7, 2 within 15, 3
             // within 40, 4 within 50, and 0 means none. A dead target or a waypoint target clears

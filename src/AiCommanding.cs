@@ -41,9 +41,9 @@ public class AiCommanding : MonoBehaviour
 
     public void FormALine()
     {
-        // hitColider is only filled by CommandTroops, so that must run before this or any other
-        // order method.
-        if (hitColider.Length > 0)
+        // hitColider is only filled by CommandTroops, so this and the other orders read it only
+        // while the group it gathered is held.
+        if (hasTroops && hitColider.Length > 0)
         {
             foreach (Collider hitc in hitColider)
             {
@@ -137,15 +137,15 @@ public class AiCommanding : MonoBehaviour
             // Each unit's flag is flipped rather than set to the commander's, so a unit already
             // out of step with the commander stays out of step.
             isLooseFollow = !isLooseFollow;
-        }
 
-        foreach (Collider hitc in hitColider)
-        {
-            AI otherAI = hitc.GetComponent<AI>();
-            if (otherAI != null)
+            foreach (Collider hitc in hitColider)
             {
-                otherAI.looseFollow = !otherAI.looseFollow;
+                AI otherAI = hitc.GetComponent<AI>();
+                if (otherAI != null)
+                {
+                    otherAI.looseFollow = !otherAI.looseFollow;
                 
+                }
             }
         }
     }
@@ -155,15 +155,15 @@ public class AiCommanding : MonoBehaviour
         if (hasTroops)
         {
             isAiWander = !isAiWander;
-        }
 
-        foreach (Collider hitc in hitColider)
-        {
-            AI otherAI = hitc.GetComponent<AI>();
-            if (otherAI != null)
+            foreach (Collider hitc in hitColider)
             {
-                otherAI.aiWander = !otherAI.aiWander;
+                AI otherAI = hitc.GetComponent<AI>();
+                if (otherAI != null)
+                {
+                    otherAI.aiWander = !otherAI.aiWander;
                 
+                }
             }
         }
     }
@@ -174,15 +174,15 @@ public class AiCommanding : MonoBehaviour
         if (hasTroops)
         {
             guardMode = !guardMode;
-        }
 
         
-        foreach (Collider hitc in hitColider)
-        {
-            AI otherAI = hitc.GetComponent<AI>();
-            if (otherAI != null)
+            foreach (Collider hitc in hitColider)
             {
-                otherAI.isGuarding = !otherAI.isGuarding;
+                AI otherAI = hitc.GetComponent<AI>();
+                if (otherAI != null)
+                {
+                    otherAI.isGuarding = !otherAI.isGuarding;
+                }
             }
         }
     }

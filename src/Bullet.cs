@@ -40,10 +40,12 @@ public class Bullet : MonoBehaviour {
 
 
 
-	void Start () {
+	void OnEnable () {
 		mesh = gameObject.GetComponent<MeshRenderer> ();
 		StartCoroutine (Waiting());
 		col = GetComponent<SphereCollider>();
+		col.enabled = true;
+		hitPlayer = false;
 	}
 	/// <summary>
 	/// Fires the bullet; shotPositioning and rb must be assigned, and the random term adds up to
@@ -56,8 +58,8 @@ public class Bullet : MonoBehaviour {
   
 
 	/// <summary>
-	/// The mesh shows one hundredth of a second after Start, which keeps it from appearing at a
-	/// stale spot on the first frame.
+	/// The mesh shows one hundredth of a second after the bullet is enabled, which keeps it from
+	/// appearing at a stale spot on the first frame.
 	/// </summary>
 	IEnumerator Waiting(){
 		yield return new WaitForSeconds (0.01f);
@@ -112,7 +114,7 @@ public class Bullet : MonoBehaviour {
 				Instantiate(dust, transform.position, Quaternion.identity);
 			}
 			// Collider and mesh are switched off before deactivation so a reused bullet starts
-			// hidden until Waiting re-enables the mesh.
+			// hidden until OnEnable turns the collider back on and Waiting re-enables the mesh.
 			col.enabled = false;
 			mesh.enabled = false;
 			gameObject.SetActive(false);

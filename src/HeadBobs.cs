@@ -42,7 +42,7 @@ public class HeadBobs : MonoBehaviour {
 		waves = Mathf.Sin(timer);
 		timer = timer +speed;
 		bob = waves * distance;
-		// Only y is replaced; x and z stay at the starting local position.
-		transform.localPosition = new Vector3(campostion.x, bob, campostion.z);
+		// y bobs around the starting local height; x and z stay at the starting local position.
+		transform.localPosition = new Vector3(campostion.x, campostion.y + bob, campostion.z);
 	}
 }

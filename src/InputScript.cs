@@ -39,6 +39,7 @@ public class InputScript : MonoBehaviour {
 
 	public void GetWep(){
 		weapons = FindObjectOfType<Weapons>();
+		shoots = FindObjectOfType<Weapon>();
 		toggle.wep = shoots;
 	}
 	

@@ -47,9 +47,9 @@ public class Options : MonoBehaviour
         ResolutionDropDown.AddOptions(options);
         ResolutionDropDown.value = currentResolutionindex;
         ResolutionDropDown.RefreshShownValue();
-        // A Grass value of zero counts as first launch, so every setting is written with its
+        // No saved Grass value counts as first launch, so every setting is written with its
         // default.
-        if (PlayerPrefs.GetFloat("Grass") == 0)
+        if (!PlayerPrefs.HasKey("Grass"))
         {
             PlayerPrefs.SetFloat("Sensitivity", 0.8f);
             PlayerPrefs.SetInt("Quality", 5);

@@ -56,11 +56,10 @@ public class Recoil : MonoBehaviour {
 		}
 
 
-		// With the default negative weaponKick recentPos is never above zero, so this return step
-		// does not run.
-		if(recentPos > 0)
+		// The weapon returns toward zero at weaponCenter per second, from a kick of either sign.
+		if(recentPos != 0)
 		{
-			recentPos -= weaponCenter * Time.deltaTime;
+			recentPos = Mathf.MoveTowards(recentPos, 0f, weaponCenter * Time.deltaTime);
 			kick.transform.localPosition = new Vector3(recentPos,0f,0f);
 		}
 	}

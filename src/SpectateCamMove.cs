@@ -73,7 +73,7 @@ public class SpectateCamMove : MonoBehaviour
                 // lower bound near 20.
                 if (cam.orthographicSize > 20)
                 {
-                    cam.orthographicSize = cam.orthographicSize + scrollAxis * vertSpeed;
+                    cam.orthographicSize = cam.orthographicSize + scrollAxis * Time.deltaTime * vertSpeed;
                 }
                 else
                 {

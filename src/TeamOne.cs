@@ -114,15 +114,15 @@ public class TeamOne : MonoBehaviour
             }
             if (hasLeader == true)
             {
-                // The counters rise before the spawn point check, so a blocked point still counts
-                // a rider that was never created.
-                cavAlive++;
-                cavSpawned++;
                 SpawnPoint mySpawner = spawnPoints[cavSpawn].GetComponent<SpawnPoint>();
                 if (mySpawner.canSpawnHere == false)
                 {
                     return;
                 }
+                // The counters rise only once the spawn point is open, so a blocked point counts
+                // no rider.
+                cavAlive++;
+                cavSpawned++;
                 var mod = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
                 newBot = Instantiate(team1Cavalry, mod, Quaternion.identity);
                 aiCount.team1List.Add(newBot);
@@ -184,8 +184,8 @@ public class TeamOne : MonoBehaviour
         }
         if (shouldSpawnWave && waves > 0 && hasStarted)
         {
-            // Uses >=, so up to totalBots + 1 infantry can be alive at once.
-            if (totalBots >= botsAlive)
+            // Uses >, so up to totalBots infantry can be alive at once.
+            if (totalBots > botsAlive)
             {
 
 

@@ -114,15 +114,15 @@ public class TeamTwo : MonoBehaviour
             }
             if (hasLeader && shouldSpawnWave && waves > 0)
             {
-                // These counters go up before the spawn point check, so a blocked point still
-                // counts as a spawned rider.
-                cavSpawned++;
-                cavAlive++;
                 SpawnPoint mySpawner = spawnPoints[cavSpawn].GetComponent<SpawnPoint>();
                 if (mySpawner.canSpawnHere == false)
                 {
                     return;
                 }
+                // These counters go up after the spawn point check, so a blocked point counts no
+                // rider.
+                cavSpawned++;
+                cavAlive++;
                 var mod = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
                 newBot = Instantiate(team2Cavalry, mod, Quaternion.identity);
                 aiCount.team2List.Add(newBot);
@@ -182,8 +182,8 @@ public class TeamTwo : MonoBehaviour
         }
         if (shouldSpawnWave && waves > 0)
         {
-            // The check is >=, so alive infantry can reach totalBots + 1.
-            if (totalBots >= botsAlive)
+            // The check is >, so alive infantry can reach totalBots.
+            if (totalBots > botsAlive)
             {
 
 

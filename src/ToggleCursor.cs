@@ -199,7 +199,7 @@ public class ToggleCursor : MonoBehaviour{
 
 
 
-        if (Input.GetKeyDown(KeyCode.M))
+        if (Input.GetKeyDown(KeyCode.M) && !isPaused)
         {
             ToggleMap();
         }
@@ -338,9 +338,8 @@ public class ToggleCursor : MonoBehaviour{
                 victoryBlue.SetActive(true);
                 victoryText.text = "Colonist Victory";
                 StartCoroutine(WaitaMin());
-                // Needs a living player: alivePlayer is null after Die or Spectate, and CompareTag
-                // on it would throw.
-                if(alivePlayer.CompareTag("Team2"))
+                // The saved team decides, as at spawn, so a dead or spectating player counts too.
+                if(PlayerPrefs.GetInt("team") != 1)
                 {
                     PlayerPrefs.SetInt("Wins", PlayerPrefs.GetInt("Wins") + 1);
                 }
@@ -358,7 +357,7 @@ public class ToggleCursor : MonoBehaviour{
                 victoryRed.SetActive(true);
                 victoryTexts.text = "British Victory";
                 StartCoroutine(WaitaMin());
-                if (alivePlayer.CompareTag("Team1"))
+                if (PlayerPrefs.GetInt("team") == 1)
                 {
                     PlayerPrefs.SetInt("Wins", PlayerPrefs.GetInt("Wins") + 1);
                 }
@@ -381,7 +380,7 @@ public class ToggleCursor : MonoBehaviour{
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && !mapOpen)
         {
             // Cursor is freed on every Escape; Resume locks it again.
             Cursor.lockState = CursorLockMode.None;
@@ -439,6 +438,8 @@ public class ToggleCursor : MonoBehaviour{
         if (!mapOpen)
         {
             Time.timeScale = 1;
+            isSlow = false;
+            isPaused = false;
             pauseMenu.SetActive(false);
             inputs.enabled = true;
             move.enabled = true;
@@ -502,7 +503,8 @@ public class ToggleCursor : MonoBehaviour{
         look.enabled = true;
     }
     /// <summary>
-    /// Map and pause exclude each other: mapOpen blocks Paused and Resume until the map closes.
+    /// Map and pause exclude each other: mapOpen blocks Escape and Resume until the map closes, and
+    /// M does nothing while paused.
     /// </summary>
     public void ToggleMap()
     {
@@ -584,6 +586,7 @@ public class ToggleCursor : MonoBehaviour{
         pauseMenu.SetActive(false);
 		cam.SetActive(true);
 		Time.timeScale = 1;
+        isSlow = false;
 		if(alivePlayer != null)
 		{
             // The old body is deactivated, not destroyed, so each respawn leaves an inactive copy

@@ -51,9 +51,8 @@ public class Weapons : MonoBehaviour
         currentWeapon = 1;
         weapon1s.SetActive(true);
         weapon2s.SetActive(false);
-        // FindObjectOfType only sees active objects, so this returns the weapon just enabled. That
-        // holds only if it is the only active Weapon in the scene.
-        var weapon = FindObjectOfType<Weapon>();
+        // Taken from the weapon just enabled, so no other Weapon in the scene is returned.
+        var weapon = weapon1s.GetComponentInChildren<Weapon>();
         if (weapon != null)
         {
             weapon.OnActive();
@@ -70,7 +69,7 @@ public class Weapons : MonoBehaviour
         currentWeapon = 2;
         weapon1s.SetActive(false);
         weapon2s.SetActive(true);
-        var weapon = FindObjectOfType<Weapon>();
+        var weapon = weapon2s.GetComponentInChildren<Weapon>();
         if (weapon != null)
         {
             print("called4");

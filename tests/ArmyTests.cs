@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 public class ArmyTests : GameTest
 {
-    static void Armies(string menu = "") { Battle("BotsField=10 Menu.InputFields() " + menu); Program.Line("100"); }
+    static void Armies(string menu = "") { Battle("BotsField=12 Menu.InputFields() " + menu); Program.Line("100"); }
 
     static T Field<T>(object target, string name) =>
         (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
@@ -75,6 +75,8 @@ public class ArmyTests : GameTest
         Assert.Equal(before + 2, int.Parse(Find<Text>("BlueScore").text));
         Assert.Equal("0", Find<Text>("RedScore").text);
 
+        Program.Line("Escape");
+        Program.Line("Game.Spectate()");
         SetField(Game, "blueScore", 1000);
         Assert.Contains("BlueVictoryText: Colonist Victory", Program.Line("100"));
         Assert.Equal(1, PlayerPrefs.GetInt("Wins"));
@@ -87,6 +89,8 @@ public class ArmyTests : GameTest
     public void EmptiedTeamListEndsTheMatch()
     {
         Armies();
+        Program.Line("Escape");
+        Program.Line("Game.Spectate()");
         SetField(Game, "blueScore", 11);
         foreach (AI blue in Count.team2List.ToList()) blue.TakeDamage();
         Assert.Contains("RedVictoryText: British Victory", Program.Line("100"));
@@ -97,12 +101,19 @@ public class ArmyTests : GameTest
     public void ArmiesSpawnFromTheSavedSettingsWithSpecialUnitsAndCavalryGroups()
     {
         Battle("BotsField=40 Menu.InputFields() CavalryField=8 Menu.CavalryCount() WavesField=2 Menu.WaveCount() BalanceSlider=0.25 Menu.BalanceSlider()");
+        // For 50 frames the red cavalry spawns at the flag spawn, closed while blue holds the east flag.
+        TeamOne army = Object.FindObjectOfType<TeamOne>();
+        Transform[] points = army.spawnPoints;
+        army.spawnPoints = new[] { points[1], points[0] };
+        GameObject.Find("FlagEast").tag = "Blue";
+        Program.Line("50");
+        army.spawnPoints = points;
         Program.Line("150");
         var red = Count.team1List;
         var blue = Count.team2List;
-        Assert.Equal(31, red.Count(a => !a.inGroup));
+        Assert.Equal(30, red.Count(a => !a.inGroup));
         Assert.Equal(6, red.Count(a => a.inGroup));
-        Assert.Equal(11, blue.Count(a => !a.inGroup));
+        Assert.Equal(10, blue.Count(a => !a.inGroup));
         Assert.Equal(2, blue.Count(a => a.inGroup));
         Assert.Equal(2, red.Count(a => a.name != "RedBot" && !a.inGroup));
         Assert.Equal(1, blue.Count(a => a.name != "BlueBot" && !a.inGroup));
@@ -112,7 +123,7 @@ public class ArmyTests : GameTest
 
         foreach (AI dead in blue.Where(a => !a.inGroup).Take(3).ToList()) dead.TakeDamage();
         Program.Line("9500");
-        Assert.Equal(11, Count.team2List.Count(a => !a.inGroup));
+        Assert.Equal(10, Count.team2List.Count(a => !a.inGroup));
     }
 
     [Fact]
@@ -196,6 +207,7 @@ public class ArmyTests : GameTest
         AI[] squad = Count.team2List.Take(3).ToArray();
         for (int i = 0; i < squad.Length; i++) Put(squad[i], Player.transform.position + new Vector3(3 * i - 3, 0, 5), false);
         AiCommanding command = Player.GetComponent<AiCommanding>();
+        Assert.DoesNotContain("Exception", Log(() => { Program.Line("Alpha5"); Program.Line("Alpha6"); Program.Line("Alpha7"); }));
         Assert.Contains("SquadCount: 4", Program.Line("Alpha4 2"));
         Assert.All(squad, ai => Assert.True(ai.isFollowingPlayer));
         Assert.Equal(Color.green, Find<Image>("HasSquad").color);
@@ -220,5 +232,8 @@ public class ArmyTests : GameTest
         Program.Line("Alpha4");
         Assert.False(command.hasTroops);
         Assert.False(squad[1].isFollowingPlayer);
+        Program.Line("Alpha5");
+        Program.Line("Alpha7");
+        Assert.False(squad[1].isGuarding || squad[1].aiWander);
     }
 }

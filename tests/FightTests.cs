@@ -240,7 +240,7 @@ public class FightTests : GameTest
         Program.Line("M 2");
         Camera map = Find<Camera>("MapView");
         Program.Line("Mouse_ScrollWheel=0.01 5");
-        Assert.Equal(200, map.orthographicSize, 0.1);
+        Assert.Equal(100 + 5 * 0.01 * 0.02 * 2000, map.orthographicSize, 0.1);
         Program.Line("Horizontal=1 10");
         Assert.Equal(10, GameObject.Find("MapCamera").transform.localRotation.eulerAngles.y, 0.5);
     }

@@ -37,7 +37,7 @@ public abstract class GameTest
     }
 
     /// <summary>From the menu, with a small army, into the battle; returns the screen after its first frames.</summary>
-    protected static string Battle(string menu = "") => Program.Line("BotsField=4 Menu.InputFields() " + menu + " Menu.Battle() 3");
+    protected static string Battle(string menu = "") => Program.Line("BotsField=6 Menu.InputFields() " + menu + " Menu.Battle() 3");
     protected static string Log(Action act)
     {
         TextWriter old = Console.Error;
@@ -120,6 +120,11 @@ public class MenuTests : GameTest
         Assert.Equal(0.4f, GameObject.FindObjectOfType<Terrain>().detailObjectDensity);
         Assert.DoesNotContain("OptionsTitle", Program.Line("Options.ToggleOptions()"));
         Assert.Null(GameObject.Find("OptionsPanel"));
+
+        Program.Line("Options.SetGrass(0)");
+        Program.Start();
+        Assert.Equal(0f, PlayerPrefs.GetFloat("Grass"));
+        Assert.Equal(2f, PlayerPrefs.GetFloat("Sensitivity"));
     }
 
     [Fact]

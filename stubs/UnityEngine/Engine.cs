@@ -42,6 +42,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static float GetFloat(string key) => Values.TryGetValue(key, out object v) && v is float f ? f : 0;
         public static void SetFloat(string key, float value) => Set(key, value);
+        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { values = new Dictionary<string, object>(); Save(); }
 
         static void Set(string key, object value) { Values[key] = value; Save(); }
