@@ -9,8 +9,6 @@ public class ArmyTests : GameTest
 {
     static void Armies(string menu = "") { Battle("BotsField=12 Menu.InputFields() " + menu); Program.Line("100"); }
 
-    static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     static void SetField(object target, string name, object value) =>
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 
