@@ -292,7 +292,7 @@ public class Cannon : MonoBehaviour
         hasAmmo = true;
         // Integer range, so 2 or 3 seconds after reloading the target is cleared to force a new
         // pick.
-        yield return new WaitForSeconds((float)Random.Range(2, 4));
+        yield return new WaitForSeconds(Random.Range(2, 4));
         target = null;
 
     }

@@ -104,14 +104,14 @@ public class FormationManager : MonoBehaviour
                 // Every eleventh gap is wider: 1.6 + 5 = 6.6 instead of 1.6.
                 if (nextLargeSpace >= 10)
                 {
-                    nextPosition = (-lineSpacing) + nextPosition - largeSpace;
+                    nextPosition = nextPosition - lineSpacing - largeSpace;
                     nextLargeSpace = 0;
                     
                 }
                 else
                 {
                     nextLargeSpace += 1;
-                    nextPosition = (-lineSpacing) + nextPosition;
+                    nextPosition = nextPosition - lineSpacing;
                 }
                 bot.GetInFormation();
             }

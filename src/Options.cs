@@ -88,9 +88,7 @@ public class Options : MonoBehaviour
     }
     public void SensitivitySlider()
     {
-        float volume;
-        volume = sensitivity.value;
-        PlayerPrefs.SetFloat("Sensitivity", volume);
+        PlayerPrefs.SetFloat("Sensitivity", sensitivity.value);
     }
     public void SetVolume(float volume)
     {

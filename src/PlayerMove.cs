@@ -104,18 +104,18 @@ public class PlayerMove : MonoBehaviour {
 			newCap =2;
 			newCam = firstCam;
 			
-		}else if(currentState == 2f){
+		}else if(currentState == 2){
 			
 			speed = 2.5f;
 			newCap =1.5f;
 			newCam = firstCam - 0.4f;
 			
-		}else if(currentState == 3f){
+		}else if(currentState == 3){
 			speed = 1f;
 			newCap =1;
 			newCam = firstCam - 0.8f;
 			
-		}else if(currentState == 0f){
+		}else if(currentState == 0){
 			speed = 5f;
 			newCap =2;
 			newCam = firstCam;

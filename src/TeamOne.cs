@@ -74,13 +74,9 @@ public class TeamOne : MonoBehaviour
         }
 
         // With 200 saved bots and balance 0.3 this gives 140; the cast truncates toward zero.
-        var a = PlayerPrefs.GetInt("savedBots") * balanceMultiplier;
-        var b = (int)a;
-        totalBots = b;
+        totalBots = (int)(PlayerPrefs.GetInt("savedBots") * balanceMultiplier);
 
-        var numberCav = PlayerPrefs.GetInt("savedCav") * balanceMultiplier;
-        var numberCavs = (int)numberCav;
-        numberOfCav = numberCavs;
+        numberOfCav = (int)(PlayerPrefs.GetInt("savedCav") * balanceMultiplier);
         // Infantry waits for StartDelay through hasStarted; cavalry does not check it.
         StartCoroutine(Starting());
     }

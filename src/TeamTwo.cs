@@ -75,13 +75,9 @@ public class TeamTwo : MonoBehaviour
             balanceMultiplier = balances;
         }
 
-        var a = PlayerPrefs.GetInt("savedBots") * balanceMultiplier;
-        var numberCav = PlayerPrefs.GetInt("savedCav") * balanceMultiplier;
-        var numberCavs = (int)numberCav;
+        totalBots = (int)(PlayerPrefs.GetInt("savedBots") * balanceMultiplier);
         // The cast truncates, so 0.3 × 15 cavalry gives 4.
-        var b = (int)a;
-        totalBots = b;
-        numberOfCav = numberCavs;
+        numberOfCav = (int)(PlayerPrefs.GetInt("savedCav") * balanceMultiplier);
     }
     public void BotDied()
     {

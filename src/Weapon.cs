@@ -201,9 +201,9 @@ public class Weapon : MonoBehaviour
                         // The amount needed is magazineSize - bulletsInClip. With magazine 6, clip
                         // 2 and reserve 10, the reserve drops to 6 and the clip is filled. With a
                         // reserve of 3, the branch below moves all 3 and the clip holds 5.
-                        if (ammo.explosiveRounds > (-((bulletsInClip) - magazineSize)))
+                        if (ammo.explosiveRounds > magazineSize - bulletsInClip)
                         {
-                            ammo.explosiveRounds = (ammo.explosiveRounds + ((bulletsInClip) - magazineSize));
+                            ammo.explosiveRounds = ammo.explosiveRounds - (magazineSize - bulletsInClip);
                             bulletsInClip = magazineSize;
                             hasFoundReser = true;
 
@@ -217,9 +217,9 @@ public class Weapon : MonoBehaviour
                     }
                     else if (bulletType == 2)
                     {
-                        if (ammo.lowCal > (-((bulletsInClip) - magazineSize)))
+                        if (ammo.lowCal > magazineSize - bulletsInClip)
                         {
-                            ammo.lowCal = (ammo.lowCal + ((bulletsInClip) - magazineSize));
+                            ammo.lowCal = ammo.lowCal - (magazineSize - bulletsInClip);
                             bulletsInClip = magazineSize;
                             hasFoundReser = true;
 
@@ -233,9 +233,9 @@ public class Weapon : MonoBehaviour
                     }
                     else if (bulletType == 3)
                     {
-                        if (ammo.buckShot > (-((bulletsInClip) - magazineSize)))
+                        if (ammo.buckShot > magazineSize - bulletsInClip)
                         {
-                            ammo.buckShot = (ammo.buckShot + ((bulletsInClip) - magazineSize));
+                            ammo.buckShot = ammo.buckShot - (magazineSize - bulletsInClip);
                             bulletsInClip = magazineSize;
                             hasFoundReser = true;
 
