@@ -1035,8 +1035,8 @@ public bool isHorse;
                     PlayerTakeDamage player = hit.transform.GetComponent<PlayerTakeDamage>();
                     // The value 1 to 4 must equal 3, so a swing that connects hurts one time in
                     // four.
-                    int thisInt = UnityEngine.Random.Range(1, 5);
-                    if (thisInt == 3)
+                    int hitRoll = UnityEngine.Random.Range(1, 5);
+                    if (hitRoll == 3)
                     {
                         if (soldier != null)
                         {

@@ -117,11 +117,11 @@ public class AiCommanding : MonoBehaviour
         if (hasTroops)
         {
             // Iterates over a copy because removing from the list being enumerated would throw.
-            foreach (Collider Un in Units.ToArray())
+            foreach (Collider unit in Units.ToArray())
             {
-                if (Un.CompareTag("Dead"))
+                if (unit.CompareTag("Dead"))
                 {
-                    Units.Remove(Un);
+                    Units.Remove(unit);
                 }
             }
         }

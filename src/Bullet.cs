@@ -76,15 +76,15 @@ public class Bullet : MonoBehaviour {
 		if (!collision.collider.CompareTag("Bullet")) 
 		{
 			if(!isExplosive){
-				AI aii = collision.collider.GetComponent<AI>();
-				if(aii != null){
+				AI soldier = collision.collider.GetComponent<AI>();
+				if(soldier != null){
 					// Only bullets that cannot kill the player add to the kill count, so enemy
 					// fire never credits the player.
 					if(!canKillPlayer){
 						PlayerPrefs.SetInt ("Kills", PlayerPrefs.GetInt("Kills") + 1);
 					}
 					Instantiate(blood, transform.position, Quaternion.identity);
-					aii.TakeDamage();
+					soldier.TakeDamage();
 				}else{
 					Instantiate(dust, transform.position, Quaternion.identity);
 				}
@@ -94,15 +94,15 @@ public class Bullet : MonoBehaviour {
 				hitCollider = Physics.OverlapSphere(transform.position, explosionRadius, hitLayer | hitLayers);
 
 				if(hitCollider.Length > 0){
-					foreach(var air in hitCollider){
-						print(air.name);
-						AI aii = air.GetComponent<AI>();
-						PlayerTakeDamage ptd = air.GetComponent<PlayerTakeDamage>();
-						if(aii != null){
+					foreach(var other in hitCollider){
+						print(other.name);
+						AI soldier = other.GetComponent<AI>();
+						PlayerTakeDamage ptd = other.GetComponent<PlayerTakeDamage>();
+						if(soldier != null){
 							if(!canKillPlayer){
 								PlayerPrefs.SetInt ("Kills", PlayerPrefs.GetInt("Kills") + 1);
 							}
-							aii.TakeDamage();
+							soldier.TakeDamage();
 						}else if(ptd != null && !hitPlayer){
 							hitPlayer = true;
 							ptd.PlayerHit();

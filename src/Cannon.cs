@@ -100,19 +100,19 @@ public class Cannon : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool gonnablow = false;
+        bool hasEnemies = false;
         // Fires only while the enemy team's list is non-empty.
         if (myTeam == "Team1" && aiCount.team2List.Count > 0)
         {
-            gonnablow = true;
+            hasEnemies = true;
         }
         else if (myTeam == "Team2" && aiCount.team1List.Count > 0)
         {
-            gonnablow = true;
+            hasEnemies = true;
         }
         else
         {
-            gonnablow = false;
+            hasEnemies = false;
         }
         
        
@@ -144,7 +144,7 @@ public class Cannon : MonoBehaviour
         
        
 
-        if (target != null && openPositions.Count < standPositions.Length  && !can.isControlled && gonnablow)
+        if (target != null && openPositions.Count < standPositions.Length  && !can.isControlled && hasEnemies)
         {
             dist = Vector3.Distance(target.transform.position, shotPosition.position);
         
@@ -179,16 +179,16 @@ public class Cannon : MonoBehaviour
             {
                 if (ais.Count > 0)
                 {
-                    foreach (AI AI in ais)
+                    foreach (AI crew in ais)
                     {
-                        if (AI.CompareTag("Dead"))
+                        if (crew.CompareTag("Dead"))
                         {
                             // An index in ais equals its stand index, because new crew are
                             // appended exactly when openPositions[0] equals ais.Count, and freed
                             // indices are queued behind it.
-                            if (!openPositions.Contains(ais.IndexOf(AI)))
+                            if (!openPositions.Contains(ais.IndexOf(crew)))
                             {
-                                openPositions.Add(ais.IndexOf(AI));
+                                openPositions.Add(ais.IndexOf(crew));
                             }
                         }
                     }
@@ -198,15 +198,15 @@ public class Cannon : MonoBehaviour
         
 
         // Fires when loaded, crewed, not player-controlled and enemies exist.
-        if (hasAmmo && openPositions.Count < standPositions.Length && !can.isControlled && gonnablow)
+        if (hasAmmo && openPositions.Count < standPositions.Length && !can.isControlled && hasEnemies)
         {
             audios.Play();
             nextCheck = Time.time + checkRate;
             smoke.Play();
             GameObject bullet = Instantiate(cannonBall, shotPosition.position, shotPosition.rotation);
-            Bullet flies = bullet.GetComponent<Bullet>();
-            flies.shotPositioning = shotPosition;
-            flies.GO();
+            Bullet ball = bullet.GetComponent<Bullet>();
+            ball.shotPositioning = shotPosition;
+            ball.GO();
             hasAmmo = false;
             StartCoroutine(Reload());
 
@@ -222,9 +222,9 @@ public class Cannon : MonoBehaviour
         nextCheck = Time.time + checkRate;
         smoke.Play();
         GameObject bullet = Instantiate(cannonBall, shotPosition.position, shotPosition.rotation);
-        Bullet flies = bullet.GetComponent<Bullet>();
-        flies.shotPositioning = shotPosition;
-        flies.GO();
+        Bullet ball = bullet.GetComponent<Bullet>();
+        ball.shotPositioning = shotPosition;
+        ball.GO();
         hasAmmo = false;
     }
 

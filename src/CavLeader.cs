@@ -129,9 +129,9 @@ public class CavLeader : MonoBehaviour
     void CallRetreat()
     {
         
-        foreach (AI AI in horses)
+        foreach (AI horse in horses)
         {
-            AI.looseFollow = false;
+            horse.looseFollow = false;
         }
         
         
@@ -181,9 +181,9 @@ public class CavLeader : MonoBehaviour
     {
         yield return new WaitForSeconds(10f);
         agent.acceleration = 2;
-        foreach (AI AI in horses)
+        foreach (AI horse in horses)
         {
-            AI.looseFollow = true;
+            horse.looseFollow = true;
         }
 
         yield return new WaitForSeconds(waitTime);

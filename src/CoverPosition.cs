@@ -61,15 +61,15 @@ public class CoverPosition : MonoBehaviour
             {
                 if (ais.Count > 0)
                 {
-                    foreach (AI AI in ais)
+                    foreach (AI crew in ais)
                     {
-                        if (AI.CompareTag("Dead"))
+                        if (crew.CompareTag("Dead"))
                         {
                             // Index in ais equals stand index, since crew are appended only when
                             // openPositions[0] is ais.Count.
-                            if (!openPositions.Contains(ais.IndexOf(AI)))
+                            if (!openPositions.Contains(ais.IndexOf(crew)))
                             {
-                                openPositions.Add(ais.IndexOf(AI));
+                                openPositions.Add(ais.IndexOf(crew));
                             }
                         }
                     }

@@ -123,12 +123,12 @@ public class FormationManager : MonoBehaviour
         // With ints the max is excluded, so the defaults give 3 to 5. The whole group shares this
         // one value.
         shotsToCharge = Random.Range(minShots, maxShots);
-        foreach(GameObject b in bots)
+        foreach(GameObject botObject in bots)
         {
-            AI temp = b.transform.GetComponent<AI>();
-            temp.endFormationPosition = endPoint;
-            temp.shotsToCharge = shotsToCharge;
-            temp.March();
+            AI bot = botObject.transform.GetComponent<AI>();
+            bot.endFormationPosition = endPoint;
+            bot.shotsToCharge = shotsToCharge;
+            bot.March();
         }
     }
 

@@ -74,12 +74,12 @@ public class Interact : MonoBehaviour {
 
 	void Check()
 	{
-		RaycastHit Hit;
-		if(Physics.Raycast(cam.transform.position, cam.transform.forward, out Hit, range, myTeam))
+		RaycastHit hit;
+		if(Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range, myTeam))
 		{
-			interacts = Hit.transform.GetComponent<Interactable>();
-			ammo = Hit.transform.GetComponent<AmmoCache>();
-			cannon = Hit.transform.GetComponent<CannonInteract>();
+			interacts = hit.transform.GetComponent<Interactable>();
+			ammo = hit.transform.GetComponent<AmmoCache>();
+			cannon = hit.transform.GetComponent<CannonInteract>();
 			// Spawn points respond only while no player is alive; ammo and cannons only while one
 			// is.
 			if(interacts != null && toggle.alivePlayer == null)

@@ -19,14 +19,14 @@ public class Lance : MonoBehaviour
     {
         if (canKill)
         {
-            var bai = other.gameObject.GetComponent<AI>();
+            var soldier = other.gameObject.GetComponent<AI>();
             var player = other.gameObject.GetComponent<PlayerTakeDamage>();
             // Only units whose tag differs from the owner's are hit.
-            if (bai != null && !bai.CompareTag(ais.myTag) && ais.myTag != null)
+            if (soldier != null && !soldier.CompareTag(ais.myTag) && ais.myTag != null)
             {
                 canKill = false;
 
-                bai.TakeDamage();
+                soldier.TakeDamage();
                 StartCoroutine(CoolDown());
             }
             else if (player != null && !player.CompareTag(ais.myTag) && ais.myTag != null)

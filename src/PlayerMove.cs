@@ -60,14 +60,14 @@ public class PlayerMove : MonoBehaviour {
                    currentState = 0;
                
        }
-		float xMov = Input.GetAxis("Vertical");
-		float zMov = Input.GetAxis ("Horizontal");
+		float forwardInput = Input.GetAxis("Vertical");
+		float sideInput = Input.GetAxis ("Horizontal");
 		// Forward speed is speed times speedy; sideways is also scaled by slowSideways, e.g. 5 *
 		// 0.8 * 0.7 = 2.8 when walking.
-		Vector3 pVelocity = transform.forward * xMov * speed * speedy;
-		Vector3 sVelocity = transform.right * zMov * speed* slowSideways * speedy;
-		currentSpeed = xMov * speed;
-		currentStraffe = zMov * speed * slowSideways;
+		Vector3 pVelocity = transform.forward * forwardInput * speed * speedy;
+		Vector3 sVelocity = transform.right * sideInput * speed* slowSideways * speedy;
+		currentSpeed = forwardInput * speed;
+		currentStraffe = sideInput * speed * slowSideways;
 		
 		velocitys = sVelocity + pVelocity;
 		if (Input.GetKeyDown ("escape")) {

@@ -119,8 +119,8 @@ public class TeamOne : MonoBehaviour
                 // no rider.
                 cavAlive++;
                 cavSpawned++;
-                var mod = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
-                newBot = Instantiate(team1Cavalry, mod, Quaternion.identity);
+                var spawnPosition = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
+                newBot = Instantiate(team1Cavalry, spawnPosition, Quaternion.identity);
                 aiCount.team1List.Add(newBot);
                 newBot.aiCount = aiCount;
                 newBot.groupLeader = cavLeader;
@@ -145,9 +145,9 @@ public class TeamOne : MonoBehaviour
                 {
                     return;
                 }
-                var mod = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
+                var spawnPosition = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
                 print("hasleader3");
-                newBotss = Instantiate(cav, mod, Quaternion.identity);
+                newBotss = Instantiate(cav, spawnPosition, Quaternion.identity);
                 print("hasleader4");
 
                 foreach (GameObject point in pointss)
@@ -191,12 +191,12 @@ public class TeamOne : MonoBehaviour
                 {
                     return;
                 }
-                var mod = new Vector3(spawnPoints[spawnSpot].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[spawnSpot].position.y, spawnPoints[spawnSpot].position.z + UnityEngine.Random.Range(-5f, 5f));
+                var spawnPosition = new Vector3(spawnPoints[spawnSpot].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[spawnSpot].position.y, spawnPoints[spawnSpot].position.z + UnityEngine.Random.Range(-5f, 5f));
                 // Starting at 15 makes the first infantry spawn a special unit; after that one
                 // comes every 16th spawn.
                 if (flagSpawnRate != 15)
                 {
-                    newBot = Instantiate(team1Bot, mod, Quaternion.identity);
+                    newBot = Instantiate(team1Bot, spawnPosition, Quaternion.identity);
                     flagSpawnRate++;
                 }
                 else
@@ -208,19 +208,19 @@ public class TeamOne : MonoBehaviour
                     flagSpawn = UnityEngine.Random.Range(1, 6);
                     if (flagSpawn == 1)
                     {
-                        newBot = Instantiate(team1Flag, mod, Quaternion.identity);
+                        newBot = Instantiate(team1Flag, spawnPosition, Quaternion.identity);
                     }
                     else if (flagSpawn == 2)
                     {
-                        newBot = Instantiate(team1Fife, mod, Quaternion.identity);
+                        newBot = Instantiate(team1Fife, spawnPosition, Quaternion.identity);
                     }
                     else if (flagSpawn == 3)
                     {
-                        newBot = Instantiate(team1Drum, mod, Quaternion.identity);
+                        newBot = Instantiate(team1Drum, spawnPosition, Quaternion.identity);
                     }
                     else if (flagSpawn == 4 || flagSpawn == 5)
                     {
-                        newBot = Instantiate(team1Officer, mod, Quaternion.identity);
+                        newBot = Instantiate(team1Officer, spawnPosition, Quaternion.identity);
                     }
 
                     flagSpawnRate = 0;

@@ -119,8 +119,8 @@ public class TeamTwo : MonoBehaviour
                 // rider.
                 cavSpawned++;
                 cavAlive++;
-                var mod = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
-                newBot = Instantiate(team2Cavalry, mod, Quaternion.identity);
+                var spawnPosition = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
+                newBot = Instantiate(team2Cavalry, spawnPosition, Quaternion.identity);
                 aiCount.team2List.Add(newBot);
                 newBot.aiCount = aiCount;
                 newBot.groupLeader = cavLeader;
@@ -145,9 +145,9 @@ public class TeamTwo : MonoBehaviour
                 {
                     return;
                 }
-                var mod = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
+                var spawnPosition = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
                 print("hasleader3");
-                newBotss = Instantiate(cav, mod, Quaternion.identity);
+                newBotss = Instantiate(cav, spawnPosition, Quaternion.identity);
                 print("hasleader4");
 
                 foreach (GameObject point in pointss)
@@ -189,12 +189,12 @@ public class TeamTwo : MonoBehaviour
                 {
                     return;
                 }
-                var mod = new Vector3(spawnPoints[spawnSpot].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[spawnSpot].position.y, spawnPoints[spawnSpot].position.z + UnityEngine.Random.Range(-5f, 5f));
+                var spawnPosition = new Vector3(spawnPoints[spawnSpot].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[spawnSpot].position.y, spawnPoints[spawnSpot].position.z + UnityEngine.Random.Range(-5f, 5f));
                 // The counter starts at 15, so the first spawn is a special unit; after that every
                 // 16th is one.
                 if (flagSpawnRate != 15)
                 {
-                    newBot = Instantiate(team2Bot, mod, Quaternion.identity);
+                    newBot = Instantiate(team2Bot, spawnPosition, Quaternion.identity);
                     flagSpawnRate++;
                 }
                 else
@@ -205,19 +205,19 @@ public class TeamTwo : MonoBehaviour
                     flagSpawn = UnityEngine.Random.Range(1, 6);
                     if (flagSpawn == 1)
                     {
-                        newBot = Instantiate(team2Flag, mod, Quaternion.identity);
+                        newBot = Instantiate(team2Flag, spawnPosition, Quaternion.identity);
                     }
                     else if (flagSpawn == 2)
                     {
-                        newBot = Instantiate(team2Fife, mod, Quaternion.identity);
+                        newBot = Instantiate(team2Fife, spawnPosition, Quaternion.identity);
                     }
                     else if (flagSpawn == 3)
                     {
-                        newBot = Instantiate(team2Drum, mod, Quaternion.identity);
+                        newBot = Instantiate(team2Drum, spawnPosition, Quaternion.identity);
                     }
                     else if (flagSpawn == 4 || flagSpawn == 5)
                     {
-                        newBot = Instantiate(team2Officer, mod, Quaternion.identity);
+                        newBot = Instantiate(team2Officer, spawnPosition, Quaternion.identity);
                     }
                     flagSpawnRate = 0;
                 }

@@ -481,23 +481,23 @@ public class ToggleCursor : MonoBehaviour{
     {
         // Assumes the look object has a child camera holding an Empty with its own Camera; if any
         // is missing this throws.
-        Camera cams = look.gameObject.GetComponentInChildren<Camera>();
-        Empty emptys = cams.GetComponentInChildren<Empty>();
-        Camera camss = emptys.GetComponent<Camera>();
-        cams.enabled = false;
-        camss.enabled = false;
-        print(emptys.name);
+        Camera playerCamera = look.gameObject.GetComponentInChildren<Camera>();
+        Empty empty = playerCamera.GetComponentInChildren<Empty>();
+        Camera emptyCamera = empty.GetComponent<Camera>();
+        playerCamera.enabled = false;
+        emptyCamera.enabled = false;
+        print(empty.name);
         inputs.enabled = false;
         move.enabled = false;
         look.enabled = false;
     }
     public void EnablePLayer()
     {
-        Camera cams = look.gameObject.GetComponentInChildren<Camera>();
-        Empty emptys = cams.GetComponentInChildren<Empty>();
-        Camera camss = emptys.GetComponent<Camera>();
-        cams.enabled = true;
-        camss.enabled = true;
+        Camera playerCamera = look.gameObject.GetComponentInChildren<Camera>();
+        Empty empty = playerCamera.GetComponentInChildren<Empty>();
+        Camera emptyCamera = empty.GetComponent<Camera>();
+        playerCamera.enabled = true;
+        emptyCamera.enabled = true;
         inputs.enabled = true;
         move.enabled = true;
         look.enabled = true;
@@ -512,16 +512,16 @@ public class ToggleCursor : MonoBehaviour{
         if (!mapOpen)
         {
             Cursor.lockState = CursorLockMode.None;
-            Camera cams = look.gameObject.GetComponentInChildren<Camera>();
-            cams.enabled = false;
+            Camera playerCamera = look.gameObject.GetComponentInChildren<Camera>();
+            playerCamera.enabled = false;
             DisablePlayerInput();
             Map.SetActive(true);
             mapCamera.SetActive(true);
         }
         else
         {
-            Camera cams = look.gameObject.GetComponentInChildren<Camera>();
-            cams.enabled = true;
+            Camera playerCamera = look.gameObject.GetComponentInChildren<Camera>();
+            playerCamera.enabled = true;
             Cursor.lockState = CursorLockMode.Locked;
             Map.SetActive(false);
             EnablePlayerInput();

@@ -146,9 +146,9 @@ public class Weapon : MonoBehaviour
 
                     projectilesFired++;
                     GameObject newBullet = Instantiate(bullet, shotPosition.position, shotPosition.rotation);
-                    var toAdd = newBullet.GetComponent<Bullet>();
-                    toAdd.shotPositioning = shotPosition;
-                    toAdd.GO();
+                    var shot = newBullet.GetComponent<Bullet>();
+                    shot.shotPositioning = shotPosition;
+                    shot.GO();
 
                 }
                 // Reset so the next shot fires the full count again.
@@ -269,15 +269,15 @@ public class Weapon : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(meleePosition.position, meleePosition.forward, out hit, meleeRange))
         {
-            var health = hit.transform.GetComponent<AI>();
-            if (health != null)
+            var soldier = hit.transform.GetComponent<AI>();
+            if (soldier != null)
             {
                 PlayerPrefs.SetInt("MeleeKills", PlayerPrefs.GetInt("MeleeKills") + 1);
                 shots.clip = melee;
                 shots.Play();
                 Instantiate(blood, hit.point, Quaternion.LookRotation(hit.normal));
 
-                health.TakeDamage();
+                soldier.TakeDamage();
 
             }
         }
