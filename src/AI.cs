@@ -57,13 +57,13 @@ public bool isHorse;
     AudioClip shootClip;
     Vector3 waypointPos;
     Vector3 wayPointPosition;
-    float theNextCheck;
-    float theCheckRate;
+    float nextWander;
+    float wanderRate;
     [SerializeField] bool shouldAnimate = true;
     GameObject[] possibleWaypoints;
     float checkRate;
     float nextCheck;
-    int checkCount;
+    int pickTries;
     public bool canFormUp = true;
     LayerMask detectionLayer;
     public LayerMask Teams2;
@@ -76,7 +76,7 @@ public bool isHorse;
     public GameObject targets;
     public GameObject Player;
     bool beenCalled = false;
-    int targetDistance;
+    int targetBand;
     float nextPlayerCheck;
     public bool aiMelee = false;
     public GameObject[] ragDoll;
@@ -98,7 +98,7 @@ public bool isHorse;
     float dist;
      public float randomz;
      public bool isGuarding = false;
-    int checkCounts;
+    int scanCount;
     public AIcount aiCount;
     LODGroup lod;
     [SerializeField] MeshRenderer lod1;
@@ -152,7 +152,7 @@ public bool isHorse;
         // Each soldier gets its own scan interval of 0.8 to 1.2 s, so scans by many soldiers fall
         // on different frames.
         checkRate = UnityEngine.Random.Range(0.8f, 1.2f);
-        theCheckRate = UnityEngine.Random.Range(12f, 15f);
+        wanderRate = UnityEngine.Random.Range(12f, 15f);
         if (isMounted)
         {
             box = GetComponent<BoxCollider>();
@@ -284,8 +284,8 @@ public bool isHorse;
                 {
                     PickNewWayPoint();
                 
-                }else if (checkCounts >= 10 && !isInFormation)
-                { checkCounts = 0;
+                }else if (scanCount >= 10 && !isInFormation)
+                { scanCount = 0;
                     Vector3 direction = targets.transform.position - shotPositions.position;
                     // The ray aims 1 unit above the target's pivot, not at its feet.
                     Vector3 directions = new Vector3(direction.x, direction.y + 1, direction.z);
@@ -321,7 +321,7 @@ public bool isHorse;
 
                 }else
                 {
-                    checkCounts++;
+                    scanCount++;
                    
                 }
                 if (!inCombat)
@@ -362,21 +362,21 @@ public bool isHorse;
                 TakeDamage();
                 return;
             }
-            // targetDistance holds the band of the current target: 1 is within 7, 2 within 15, 3
+            // targetBand is the band of the current target: 1 is within 7, 2 within 15, 3
             // within 40, 4 within 50, and 0 means none. A dead target or a waypoint target clears
             // it so any band may re-pick.
             if (targets.CompareTag("Dead") || targets == wayPoint)
             {
-                targetDistance = 0;
+                targetBand = 0;
             }
             hitColliders = Physics.OverlapSphere(transform.position, minMeleeRange, detectionLayer);
             if (hitColliders.Length > 0)
             {
                 // A new target is taken only from a nearer band than the current one, or when
                 // there is none, so closer enemies always pre-empt.
-                if (targetDistance > 1 || targetDistance == 0)
+                if (targetBand > 1 || targetBand == 0)
                 {
-                    targetDistance = 1;
+                    targetBand = 1;
                     int randomInt = UnityEngine.Random.Range(0, hitColliders.Length);
                     inMelee = true;
                     inCombat = true;
@@ -418,9 +418,9 @@ public bool isHorse;
             hitColliders = Physics.OverlapSphere(transform.position, meleeRange, detectionLayer);
             if (hitColliders.Length > 0)
             {
-                if (targetDistance > 2 || targetDistance == 0)
+                if (targetBand > 2 || targetBand == 0)
                 {
-                    targetDistance = 2;
+                    targetBand = 2;
                     int randomInt = UnityEngine.Random.Range(0, hitColliders.Length);
                     inMelee = true;
                     inCombat = true;
@@ -460,9 +460,9 @@ public bool isHorse;
             if (hitColliders.Length > 0)
             {
 
-                if (targetDistance > 3 || targetDistance == 0)
+                if (targetBand > 3 || targetBand == 0)
                 {
-                    targetDistance = 3;
+                    targetBand = 3;
                     int randomInt = UnityEngine.Random.Range(0, hitColliders.Length);
                     inMelee = false;
                     inCombat = true;
@@ -506,7 +506,7 @@ public bool isHorse;
                 dist = Vector3.Distance(targets.transform.position, transform.position);
                 if(dist > maxRange)
                 {
-                    targetDistance = 0;
+                    targetBand = 0;
                 }
             }
             if (hitColliders.Length > 0)
@@ -514,9 +514,9 @@ public bool isHorse;
 
                 // Band 4 marks no combat and no melee on its own. inCombat keeps whatever an
                 // earlier pick set.
-                if (targets.CompareTag("Dead") || targets == wayPoint || targetDistance == 0)
+                if (targets.CompareTag("Dead") || targets == wayPoint || targetBand == 0)
                 {
-                    targetDistance = 4;
+                    targetBand = 4;
                     int randomInt = UnityEngine.Random.Range(0, hitColliders.Length);
                     if (aiAnim != null)
                     {
@@ -724,9 +724,9 @@ public bool isHorse;
                 // This retries by recursion until it finds a different point this side does not
                 // hold. After more than caps.Count + 2 misses it accepts any index, which bounds
                 // the recursion when every point is owned.
-                if ((randomInt != currentWayPoint && !caps[randomInt].CompareTag(myFlagTag)) || checkCount > caps.Count + 2)
+                if ((randomInt != currentWayPoint && !caps[randomInt].CompareTag(myFlagTag)) || pickTries > caps.Count + 2)
                 {
-                    checkCount = 0;
+                    pickTries = 0;
                     wayPoint = caps[randomInt];
                     currentWayPoint = randomInt;
 
@@ -737,7 +737,7 @@ public bool isHorse;
                 else
                 {
 
-                    checkCount++;
+                    pickTries++;
                     PickNewWayPoint();
                 }
             }
@@ -756,11 +756,11 @@ public bool isHorse;
 
     void Wander()
     {
-        if(Time.time > theNextCheck)
+        if(Time.time > nextWander)
         {
             // The spot near the point is re-rolled every 12 to 15 s. This is fixed per soldier in
             // Start.
-            theNextCheck = Time.time + theCheckRate;
+            nextWander = Time.time + wanderRate;
             if (!isInLine && !isInFormation)
             {
                 if (!looseFollow) //Wander around waypoint
@@ -809,7 +809,7 @@ public bool isHorse;
             // scan may re-pick any enemy.
             if (distances > meleeAttackRange)
             {
-                targetDistance = 0;
+                targetBand = 0;
             }
             if (walkAnim != null)
             {

@@ -30,7 +30,7 @@ public class AiCommanding : MonoBehaviour
     private float nextCheck;
     private Weapon shoot;
 
-    private int num;
+    private int releasedCount;
 
     // Start is called before the first frame update
     void Start()
@@ -246,8 +246,8 @@ public class AiCommanding : MonoBehaviour
             foreach (Collider hitc in hitColider)
             {
                 Units.Clear();
-                num++;
-                print(num);
+                releasedCount++;
+                print(releasedCount);
                 AI otherAI = hitc.GetComponent<AI>();
                 if (otherAI != null)
                 {

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class Aim : MonoBehaviour
 {
-    private float posX;
-    private float posY;
-    private float oldPosX;
-    private float oldPosY;
+    private float aimX;
+    private float aimY;
+    private float idleX;
+    private float idleY;
     float lerpX;
     float lerpY;
     /// <summary>
@@ -29,10 +29,10 @@ public class Aim : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-        oldPosX = idlePos.x;
-        oldPosY = idlePos.y;
-        posX = aimPos.x;
-        posY = aimPos.y;
+        idleX = idlePos.x;
+        idleY = idlePos.y;
+        aimX = aimPos.x;
+        aimY = aimPos.y;
         view = cam.fieldOfView;
         view2 = cam2.fieldOfView;
 	}
@@ -43,8 +43,8 @@ public class Aim : MonoBehaviour
         
         if (isAiming)
         {
-            lerpX = Mathf.Lerp(oldPosX, posX,time);
-            lerpY = Mathf.Lerp(oldPosY, posY, time);
+            lerpX = Mathf.Lerp(idleX, aimX,time);
+            lerpY = Mathf.Lerp(idleY, aimY, time);
 			// time rises by 10 per second, so the lerp finishes in about 0.1 s; Lerp clamps after
 			// that.
 			time += 10 * Time.deltaTime;
@@ -67,8 +67,8 @@ public class Aim : MonoBehaviour
         }
 		else if (!isAiming && hasAimed)
 		{
-            lerpX = Mathf.Lerp(posX, oldPosX, time);
-            lerpY = Mathf.Lerp(posY, oldPosY, time);
+            lerpX = Mathf.Lerp(aimX, idleX, time);
+            lerpY = Mathf.Lerp(aimY, idleY, time);
             // Uses the weapon found while aiming; hasAimed ensures wep was set before this runs.
             lerpZoom = Mathf.Lerp( view - wep.zoomAmount,view, time);
 			lerpZooms = Mathf.Lerp(view2 - wep.zoomAmount, view2, time);

@@ -87,7 +87,7 @@ public class InputScript : MonoBehaviour {
 				shoots.Switchs();
 				shoots.OnActive();
 				isSwitching = true;
-				StartCoroutine (SwitchWeapons());
+				StartCoroutine (SwitchToPrimary());
 				switchAnim.SetTrigger("switch");
 			}
 			
@@ -97,7 +97,7 @@ public class InputScript : MonoBehaviour {
 				isPrimary = false;
 				shoots.Switchs();
 				isSwitching = true;
-				StartCoroutine (SwitchWeapon());
+				StartCoroutine (SwitchToSecondary());
 				switchAnim.SetTrigger("switch");
 			}
 			
@@ -141,7 +141,7 @@ public class InputScript : MonoBehaviour {
 	/// Weapon1 swaps in halfway into the switch animation, and switching stays blocked for 0.9
 	/// seconds in all.
 	/// </summary>
-	IEnumerator SwitchWeapons(){
+	IEnumerator SwitchToPrimary(){
 		yield return new WaitForSeconds(0.5f);
 		print ("called3");
 		weapons.Weapon1();
@@ -151,9 +151,9 @@ public class InputScript : MonoBehaviour {
 		isSwitching = false;
 	}
 	/// <summary>
-	/// Same timing as SwitchWeapons, but brings in the second weapon.
+	/// Same timing as SwitchToPrimary, but brings in the second weapon.
 	/// </summary>
-	IEnumerator SwitchWeapon(){
+	IEnumerator SwitchToSecondary(){
 		yield return new WaitForSeconds(0.5f);
 		print ("called3");
 		weapons.Weapon2();

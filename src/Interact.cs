@@ -26,7 +26,7 @@ public class Interact : MonoBehaviour {
 
 	CannonInteract cannon;
 
-	bool canInterAct;
+	bool canInteract;
 
 	// Use this for initialization
 	void Start () {
@@ -44,7 +44,7 @@ public class Interact : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Acts on what the last Check found, which may be up to half a second out of date.
-		if(canInterAct && Input.GetButtonDown("Interact")){
+		if(canInteract && Input.GetButtonDown("Interact")){
 			if(interacts != null){
 				uis.SetActive(false);
 				interacts.SpawnPlayer();
@@ -87,26 +87,26 @@ public class Interact : MonoBehaviour {
 
 				uis.SetActive(true);
 				message.text = interacts.messages;
-				canInterAct = true;
+				canInteract = true;
 			}else if(ammo != null && toggle.alivePlayer != null){
 				uis.SetActive(true);
-				canInterAct = true;
+				canInteract = true;
 				message.text = ammo.messages;
 			}else if(cannon != null && toggle.alivePlayer != null && !cannon.inControl){
 				uis.SetActive(true);
-				canInterAct = true;
+				canInteract = true;
 				message.text = cannon.messages;
 			}
 			else
 			{
 				
 				uis.SetActive(false);
-				canInterAct = false;
+				canInteract = false;
 			}
 		}else{
 			
 			uis.SetActive(false);
-			canInterAct = false;
+			canInteract = false;
 		}
 	}
 }

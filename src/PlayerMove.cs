@@ -34,8 +34,8 @@ public class PlayerMove : MonoBehaviour {
 	
 	Vector3 velocitys;
 	
-	float lerp;
-	float lerp2;
+	float camHeight;
+	float capHeight;
 	float time;
 	
 	void Start () {
@@ -127,17 +127,17 @@ public class PlayerMove : MonoBehaviour {
 		// middle of a blend never jumps.
 		if(oldState != currentState)
 		{
-			oldCap = lerp2;
-			oldCam = lerp; 
+			oldCap = capHeight;
+			oldCam = camHeight; 
 			oldState = currentState; 
 			time = 0; 
 		} 
-		lerp = Mathf.Lerp(oldCam, newCam, time); 
-		lerp2 = Mathf.Lerp(oldCap, newCap, time); 
+		camHeight = Mathf.Lerp(oldCam, newCam, time); 
+		capHeight = Mathf.Lerp(oldCap, newCap, time); 
 		// A full blend takes half a second; time keeps rising and Mathf.Lerp clamps it at 1.
 		time += 2f * Time.deltaTime;
-		capsule.height = lerp2;
-		MainCam.transform.localPosition = new Vector3(0f, lerp, 0f);
+		capsule.height = capHeight;
+		MainCam.transform.localPosition = new Vector3(0f, camHeight, 0f);
 	}
 	
 	/// <summary>

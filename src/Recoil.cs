@@ -38,9 +38,9 @@ public class Recoil : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		Lerpp ();
+		ReturnToCenter ();
 	}
-	void Lerpp(){
+	void ReturnToCenter(){
 		// Pitch returns at centerSpeed degrees per second until the vertRecoil amount is used up;
 		// yaw drifts back at a tenth of that.
 		if(recentRot > 0)

@@ -38,7 +38,7 @@ public class TeamOne : MonoBehaviour
     private int numberOfCav = 60;
     private int groupSize = 30;
     private AIcount aiCount;
-    private CavLeader newBotss;
+    private CavLeader newLeader;
     [SerializeField]
     private float StartDelay = 1f;
     [SerializeField]
@@ -127,8 +127,8 @@ public class TeamOne : MonoBehaviour
                 newBot.Player = cavLeader;
                 newBot.team1 = team1;
                 newBot.team2 = team2;
-                // newBotss is the most recently spawned leader; riders join its horses list.
-                newBotss.horses.Add(newBot);
+                // Riders join the horses list of the most recently spawned leader.
+                newLeader.horses.Add(newBot);
 
 
                 foreach (GameObject point in pointss)
@@ -147,25 +147,25 @@ public class TeamOne : MonoBehaviour
                 }
                 var spawnPosition = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
                 print("hasleader3");
-                newBotss = Instantiate(cav, spawnPosition, Quaternion.identity);
+                newLeader = Instantiate(cav, spawnPosition, Quaternion.identity);
                 print("hasleader4");
 
                 foreach (GameObject point in pointss)
                 {
-                    newBotss.caps.Add(point);
+                    newLeader.caps.Add(point);
                 }
                 foreach (GameObject group in reGroup)
                 {
-                    newBotss.regroup.Add(group);
+                    newLeader.regroup.Add(group);
                 }
 
 
-                newBotss.waitTime = cavWait;
+                newLeader.waitTime = cavWait;
                 // Leaders go on layer 1, apart from the riders.
-                newBotss.gameObject.layer = 1;
+                newLeader.gameObject.layer = 1;
 
                 print("hasleader46");
-                cavLeader = newBotss.gameObject;
+                cavLeader = newLeader.gameObject;
                 hasLeader = true;
                 leadersSpawned++;
             }

@@ -34,7 +34,7 @@ public class TeamTwo : MonoBehaviour
     private TeamOne team1;
     private TeamTwo team2;
     private AIcount aiCount;
-    private CavLeader newBotss;
+    private CavLeader newLeader;
     private int cavSpawn;
     private int flagSpawnRate = 15;
     [SerializeField]
@@ -128,7 +128,7 @@ public class TeamTwo : MonoBehaviour
                 newBot.team1 = team1;
                 newBot.team2 = team2;
                 // Riders are attached to the latest leader's horses list.
-                newBotss.horses.Add(newBot);
+                newLeader.horses.Add(newBot);
 
                 foreach (GameObject point in pointss)
                 {
@@ -147,23 +147,23 @@ public class TeamTwo : MonoBehaviour
                 }
                 var spawnPosition = new Vector3(spawnPoints[cavSpawn].position.x + UnityEngine.Random.Range(-5f, 5f), spawnPoints[cavSpawn].position.y, spawnPoints[cavSpawn].position.z + UnityEngine.Random.Range(-5f, 5f));
                 print("hasleader3");
-                newBotss = Instantiate(cav, spawnPosition, Quaternion.identity);
+                newLeader = Instantiate(cav, spawnPosition, Quaternion.identity);
                 print("hasleader4");
 
                 foreach (GameObject point in pointss)
                 {
-                    newBotss.caps.Add(point);
+                    newLeader.caps.Add(point);
                 }
                 foreach (GameObject group in reGroup)
                 {
-                    newBotss.regroup.Add(group);
+                    newLeader.regroup.Add(group);
                 }
 
-                newBotss.waitTime = cavWait;
+                newLeader.waitTime = cavWait;
                 // Leaders are placed on layer 1.
-                newBotss.gameObject.layer = 1;
+                newLeader.gameObject.layer = 1;
                 print("hasleader46");
-                cavLeader = newBotss.gameObject;
+                cavLeader = newLeader.gameObject;
                 hasLeader = true;
                 leadersSpawned++;
             }

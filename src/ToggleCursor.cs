@@ -337,7 +337,7 @@ public class ToggleCursor : MonoBehaviour{
                 gameOver = true;
                 victoryBlue.SetActive(true);
                 victoryText.text = "Colonist Victory";
-                StartCoroutine(WaitaMin());
+                StartCoroutine(HideVictoryBanner());
                 // The saved team decides, as at spawn, so a dead or spectating player counts too.
                 if(PlayerPrefs.GetInt("team") != 1)
                 {
@@ -356,7 +356,7 @@ public class ToggleCursor : MonoBehaviour{
                 gameOver = true;
                 victoryRed.SetActive(true);
                 victoryTexts.text = "British Victory";
-                StartCoroutine(WaitaMin());
+                StartCoroutine(HideVictoryBanner());
                 if (PlayerPrefs.GetInt("team") == 1)
                 {
                     PlayerPrefs.SetInt("Wins", PlayerPrefs.GetInt("Wins") + 1);
@@ -658,7 +658,7 @@ public class ToggleCursor : MonoBehaviour{
     {
         SceneManager.LoadScene("Menu");
     }
-    IEnumerator WaitaMin()
+    IEnumerator HideVictoryBanner()
     {
         // WaitForSeconds follows Time.timeScale, so slow motion stretches this banner delay.
         yield return new WaitForSeconds(4);

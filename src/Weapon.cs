@@ -195,7 +195,7 @@ public class Weapon : MonoBehaviour
             {
                 if (!isReload && !input.isSwitching)
                 {
-                    bool hasFoundReser = false;
+                    bool hasFoundReserve = false;
                     if (bulletType == 1)
                     {
                         // The amount needed is magazineSize - bulletsInClip. With magazine 6, clip
@@ -205,14 +205,14 @@ public class Weapon : MonoBehaviour
                         {
                             ammo.explosiveRounds = ammo.explosiveRounds - (magazineSize - bulletsInClip);
                             bulletsInClip = magazineSize;
-                            hasFoundReser = true;
+                            hasFoundReserve = true;
 
                         }
                         else if (ammo.explosiveRounds > 0)
                         {
                             bulletsInClip = bulletsInClip + ammo.explosiveRounds;
                             ammo.explosiveRounds = 0;
-                            hasFoundReser = true;
+                            hasFoundReserve = true;
                         }
                     }
                     else if (bulletType == 2)
@@ -221,14 +221,14 @@ public class Weapon : MonoBehaviour
                         {
                             ammo.lowCal = ammo.lowCal - (magazineSize - bulletsInClip);
                             bulletsInClip = magazineSize;
-                            hasFoundReser = true;
+                            hasFoundReserve = true;
 
                         }
                         else if (ammo.lowCal > 0)
                         {
                             bulletsInClip = bulletsInClip + ammo.lowCal;
                             ammo.lowCal = 0;
-                            hasFoundReser = true;
+                            hasFoundReserve = true;
                         }
                     }
                     else if (bulletType == 3)
@@ -237,19 +237,19 @@ public class Weapon : MonoBehaviour
                         {
                             ammo.buckShot = ammo.buckShot - (magazineSize - bulletsInClip);
                             bulletsInClip = magazineSize;
-                            hasFoundReser = true;
+                            hasFoundReserve = true;
 
                         }
                         else if (ammo.buckShot > 0)
                         {
                             bulletsInClip = bulletsInClip + ammo.buckShot;
                             ammo.buckShot = 0;
-                            hasFoundReser = true;
+                            hasFoundReserve = true;
                         }
                     }
                     // The animation and timer start only when some reserve was taken. An empty
                     // reserve leaves the weapon ready to fire.
-                    if (hasFoundReser)
+                    if (hasFoundReserve)
                     {
                         isReload = true;
                         reloadAnim.SetTrigger("isReloading");
