@@ -156,7 +156,6 @@ public class Cannon : MonoBehaviour
 
             Vector3 dir = (target.transform.position - transform.position).normalized;
             Quaternion lookRot = Quaternion.LookRotation(new Vector3(dir.x, 0, dir.z));
-            angle = -dist * .045f;
             
 
                 
